@@ -1,0 +1,3 @@
+// ActiveXServer.cs imports these namespaces; nothing in them is called.
+namespace ActiveXClient.Common { }
+namespace ActiveXClient.Common.Security { }
