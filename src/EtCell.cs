@@ -74,7 +74,7 @@ namespace ActiveXClient
                         if (heas == "2041")
                         {
                             string IncidentID = xml.Substring(xml.IndexOf("<IncidentID>") + 12, xml.IndexOf("</IncidentID>") - (xml.IndexOf("<IncidentID>") + 12));
-                            string apiUrl = "http://203.0.113.18:9999/Interface/Service/Service.ashx";
+                            string apiUrl = GetSettings("ServiceURL");
                             string attr = string.Format("<attributes><IncidentID>{0}</IncidentID></attributes>", IncidentID);
                             apiUrl = string.Format("{0}?Class=Print_HD&Command=PrintHD&Attribute={1}&Mac={2}", apiUrl, attr, getMd5Hash(attr + DateTime.Now.ToString("yyyyMMdd") + "PRINT_HD_MAC_KEY"));
 
@@ -248,7 +248,7 @@ namespace ActiveXClient
 
                                 string Slogan = serverdata.Substring(serverdata.IndexOf("<ROW>") + 5, serverdata.IndexOf("</ROW>") - serverdata.IndexOf("<ROW>") - 5);
                                 serverdata = serverdata.Substring(serverdata.IndexOf("</ROW>") + 5);
-                                string url = "http://203.0.113.164:8080/images/slogan.jpg";
+                                string url = GetSettings("SloganURL");
                                 string path = Application.StartupPath + "\\ER\\2019";
                                 string name = Guid.NewGuid().ToString();
                                 if (!Directory.Exists(path))
