@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using System.Net.WebSockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using ActiveXClient;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -50,7 +50,7 @@ namespace ActiveXClient.Tests
             throw new TimeoutException();
         }
 
-        public static T NewForm<T>(Func<Page, string> send, out Page page) where T : Form
+        public static T NewForm<T>(Action<Page> send, out Page page) where T : Form
         {
             int before = Ui(() => Application.OpenForms.OfType<T>().Count());
             page = new Page();
@@ -89,7 +89,7 @@ namespace ActiveXClient.Tests
             Form box = Dialog("MessageBoxForm");
             return Ui(() =>
             {
-                string text = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+                string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
                 box.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
                 return text;
             });
@@ -106,10 +106,9 @@ namespace ActiveXClient.Tests
             Socket.ConnectAsync(new Uri("ws://127.0.0.1:8181"), CancellationToken.None).Wait();
         }
 
-        public string Send(string message)
+        public void Send(string message)
         {
             Socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(message)), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
-            return message;
         }
 
         public string Receive()
