@@ -84,7 +84,8 @@ namespace ActiveXClient
             using (MemoryStream stream = new MemoryStream())
             {
                 signImg.Save(stream, ImageFormat.Png);
-                webSocket.SendMessage("{\"Result\":\"true\",\"SignImg\":\"" + Convert.ToBase64String(stream.ToArray()) + "\"}");
+                if (webSocket.SendSocket.Connected)
+                    webSocket.SendMessage("{\"Result\":\"true\",\"SignImg\":\"" + Convert.ToBase64String(stream.ToArray()) + "\"}");
             }
             replied = true;
             Close();

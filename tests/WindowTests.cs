@@ -48,7 +48,7 @@ namespace ActiveXClient.Tests
         }
 
         [Fact]
-        public void AnEmptyOrClearedPadIsRefusedAndClosingUnsignedRepliesFalse()
+        public void AnEmptyOrClearedPadIsRefusedClosingUnsignedRepliesFalseAndAGonePageGetsNoReply()
         {
             BillingSign sign = Sign(out Page page);
             Assert.Equal(new[] { "请签名" }, Click(sign, "btnOK", "OK"));
@@ -57,6 +57,12 @@ namespace ActiveXClient.Tests
             Assert.Equal(new[] { "请签名" }, Click(sign, "btnOK", "OK"));
             Ui(() => sign.Close());
             Assert.Equal("{\"Result\":\"false\"}", page.Receive());
+            sign = Sign(out page);
+            page.Dispose();
+            Wait(() => sign.webSocket.SendSocket.Connected ? null : "");
+            Stroke(Find<PictureBox>(sign, "pad"));
+            Click(sign, "btnOK");
+            Wait(() => sign.Visible ? null : "");
         }
 
         private static BillingSign Sign(out Page page) => NewForm<BillingSign>(p => p.Send("0001<Msg><Type>3001</Type><Title>请签名确认</Title></Msg>"), out page);
