@@ -280,7 +280,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
+                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
                         image.Save(xmlpath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
@@ -304,7 +304,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
+                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
                         image.Save(xmlpath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
@@ -327,7 +327,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
+                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
                         image.Save(xmlpath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
@@ -351,7 +351,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
+                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
                         image.Save(xmlpath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
@@ -466,7 +466,7 @@ namespace ActiveXClient
                     while (serverdata.IndexOf("<SignatoryImg1906>") > 0)
                     {
 
-                        string XMCode = serverdata.Substring((serverdata.IndexOf("<CommID>") + 8), serverdata.IndexOf("</CommID>") - serverdata.IndexOf("<CommID>") - 8);
+                        string XMCode = xml.Substring((xml.IndexOf("<CommID>") + 8), xml.IndexOf("</CommID>") - xml.IndexOf("<CommID>") - 8);
                         
                         string ecode = serverdata.Substring((serverdata.IndexOf("<SignatoryImg1906>") + 18), serverdata.IndexOf("</SignatoryImg1906>") - serverdata.IndexOf("<SignatoryImg1906>") - 18);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</SignatoryImg1906>") + 18);
@@ -616,6 +616,10 @@ namespace ActiveXClient
                             string myImgPath = path + DateTime.Now.ToString("yyyyMMddHHss") + ".bmp";
                             stream = webResponse.GetResponseStream();
 
+                            if (!Directory.Exists(path))
+                            {
+                                Directory.CreateDirectory(path);
+                            }
                             Image img = Image.FromStream(stream);
                             img.Save(myImgPath);
                             stream.Close();
@@ -687,7 +691,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
+                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
                         image.Save(xmlpath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
@@ -710,7 +714,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
+                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
                         image.Save(xmlpath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
@@ -816,6 +820,10 @@ namespace ActiveXClient
                                     string myImgPath = path + DateTime.Now.ToString("yyyyMMddHHss") + ".bmp";
                                     stream = webResponse.GetResponseStream();
                                     
+                                    if (!Directory.Exists(path))
+                                    {
+                                        Directory.CreateDirectory(path);
+                                    }
                                     Image img = Image.FromStream(stream);
                                     img.Save(myImgPath, System.Drawing.Imaging.ImageFormat.Bmp);
                                     stream.Close();
@@ -867,6 +875,10 @@ namespace ActiveXClient
                                     string myImgPath = path + DateTime.Now.ToString("yyyyMMddHHss") + ".bmp";
                                     stream = webResponse.GetResponseStream();
                                     
+                                    if (!Directory.Exists(path))
+                                    {
+                                        Directory.CreateDirectory(path);
+                                    }
                                     Image img = Image.FromStream(stream);
                                     img.Save(myImgPath, System.Drawing.Imaging.ImageFormat.Bmp);
                                     stream.Close();
@@ -899,7 +911,7 @@ namespace ActiveXClient
                     Row = 0;
                     while (serverdata.IndexOf("<fenlerex>") > 0)
                     {
-                        string ecode = serverdata.Substring((serverdata.IndexOf("<fenlerex>") + 6), serverdata.IndexOf("</fenlerex>") - serverdata.IndexOf("<fenlerex>") - 6);
+                        string ecode = serverdata.Substring((serverdata.IndexOf("<fenlerex>") + 10), serverdata.IndexOf("</fenlerex>") - serverdata.IndexOf("<fenlerex>") - 10);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</fenlerex>") + 6);
                         Bitmap image = GetImg(ecode, 100);
                         Random r = new Random();
@@ -1082,11 +1094,12 @@ namespace ActiveXClient
             {
                 res = (HttpWebResponse)we.Response;
             }
-            if (res.StatusCode.ToString() == "OK")
+            if (res != null && res.StatusCode.ToString() == "OK")
             {
-                Image photo = Image.FromStream(req.GetResponse().GetResponseStream());
+                Image photo = Image.FromStream(res.GetResponseStream());
                 photo.Save(passs + ImsFileName);
                 photo.Dispose();
+                res.Close();
             }
         }
         private void btnPrint_Click(object sender, EventArgs e)

@@ -41,6 +41,18 @@ namespace ActiveXClient.Tests
         }
 
         [Fact]
+        public void EverySignatureImageAndTheProjectQRCodeLandWhereTheirTagsSay()
+        {
+            string file = Path.GetTempFileName();
+            string image = "<SignatoryImg1906>http://127.0.0.1:9999/images/slogan.jpg</SignatoryImg1906>";
+            File.WriteAllText(file, "<EtCell><CommID>190604</CommID>" + image + image + "<fenlerex>1-101</fenlerex><CELLDATA><CELL><ROW>1</ROW><COL>2</COL><VALUE>业主签字确认单</VALUE></CELL></CELLDATA><COMMANDS /></EtCell>");
+            DataGridView sheet = Sheet(Open(new Uri(file).AbsoluteUri));
+            Assert.IsAssignableFrom<Image>(Cell(sheet, 25, 9));
+            Assert.IsAssignableFrom<Image>(Cell(sheet, 50, 9));
+            Assert.Equal(Pixels(Ui(() => new EtCell().GetImg("1-101", 100))), Ui(() => Pixels((Image)Cell(sheet, 2, 7))));
+        }
+
+        [Fact]
         public void TextNoQRVersionHoldsGivesTheBlankImage()
         {
             Assert.Equal(new Size(50, 50), Ui(() => new EtCell().GetImg(new string('x', 3000), 100).Size));
@@ -67,6 +79,12 @@ namespace ActiveXClient.Tests
             NewForm<EtCell>(page => page.Send("0001<Msg><Type>1001</Type><EtCellFileName>WY_1824.cll</EtCellFileName><EtCellDataURL>" + dataUrl + "</EtCellDataURL><isSel></isSel></Msg>"), out _);
 
         private static DataGridView Sheet(EtCell window) => Find<DataGridView>(window, "axEtCell1");
+
+        private static int[] Pixels(Image image)
+        {
+            using (Bitmap bitmap = new Bitmap(image))
+                return Enumerable.Range(0, bitmap.Width * bitmap.Height).Select(i => bitmap.GetPixel(i % bitmap.Width, i / bitmap.Width).ToArgb()).ToArray();
+        }
 
         private static object Cell(DataGridView sheet, int row, int col) => Ui(() => sheet.Rows[row - 1].Cells[col - 1].Value);
     }
