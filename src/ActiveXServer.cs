@@ -146,7 +146,7 @@ namespace ActiveXClient
                     // 使用 XmlTextReader 读取数据     
                     xmlReader = new XmlTextReader(stringReader);
                     xmlReader.XmlResolver = null;
-                    ds.ReadXml(xmlReader);
+                    ds.ReadXml(xmlReader, XmlReadMode.InferSchema);
                     return ds;
                 }
                 catch (Exception ex)

@@ -259,13 +259,13 @@ namespace ActiveXClient
                                 string ListUnit = dt_group.Rows[i]["ListUnit"].ToString();
                                 string ListNumber = dt_group.Rows[i]["ListNumber"].ToString();
                                 string ListPrice = dt_group.Rows[i]["ListPrice"].ToString();
-                                string ListPrice2 = dt_group.Rows[i]["ListPrice"].ToString();
+                                string ListPrice2 = (Convert.ToDecimal(ListNumber) * Convert.ToDecimal(ListPrice)).ToString("0.00");
                                 Grid.Rows[rowindex].Cells[0].Value = ListGoodsNum;
                                 Grid.Rows[rowindex].Cells[1].Value = ListGoodsName;
                                 Grid.Rows[rowindex].Cells[2].Value = ListStandard;
                                 Grid.Rows[rowindex].Cells[3].Value = ListUnit;
                                 Grid.Rows[rowindex].Cells[4].Value = ListNumber;
-                                // Cells 5 and 6 (单价 and 金额) both receive the ListPrice value.
+                                // Cell 5 (单价) receives ListPrice, cell 6 (金额) quantity times ListPrice.
                                 Grid.Rows[rowindex].Cells[5].Value = ListPrice;
                                 Grid.Rows[rowindex].Cells[6].Value = ListPrice2;
                                 Grid.Rows[rowindex].Cells[7].Value = dt_group.Rows[i]["InfoTaxRate"].ToString();
@@ -313,9 +313,9 @@ namespace ActiveXClient
             }
             catch (Exception M)
             {
-                // Any failure while loading ends here. The exception is dropped and the error
-                // label is cleared, so the form opens partly filled.
-                label_error.Text = "";
+                // Any failure while loading ends here. The error label shows the exception, and
+                // the form opens partly filled.
+                label_error.Text = M.ToString();
             }
         }
         /// <summary>
@@ -404,9 +404,9 @@ namespace ActiveXClient
                             string ListUnit = dt_group.Rows[i]["ListUnit"].ToString();
                             string ListNumber = dt_group.Rows[i]["ListNumber"].ToString();
                             string ListPrice = dt_group.Rows[i]["ListPrice"].ToString();
-                            // ListPrice2 is read from the same ListPrice column, so in 数量/总金额 mode
-                            // the total carries the same value as the unit price field.
-                            string ListPrice2 = dt_group.Rows[i]["ListPrice"].ToString();
+                            // ListPrice2 is the line total, quantity times unit price, which
+                            // 数量/总金额 mode passes.
+                            string ListPrice2 = (Convert.ToDecimal(ListNumber) * Convert.ToDecimal(ListPrice)).ToString("0.00");
                             // zbxz picks the text sent as the name. With 0, ListGoodsNum (商品编码) is
                             // sent; with 1, ListGoodsName is sent. With txfs 0, quantity and unit
                             // price are passed. With txfs 1, the unit price is empty and
@@ -736,10 +736,9 @@ namespace ActiveXClient
 					label_error.Text = GetError();
 				}
 			}
-			catch 
+			catch (Exception E)
 			{
-				// The catch shows GetError again, not the exception text.
-				label_error.Text = GetError();
+				label_error.Text = E.ToString();
 			}
 			
 		}
@@ -867,7 +866,7 @@ namespace ActiveXClient
                     //从stream装载到XmlTextReader
                     reader = new XmlTextReader(stream);
                     reader.DtdProcessing = DtdProcessing.Prohibit;
-                    xmlDS.ReadXml(reader);
+                    xmlDS.ReadXml(reader, XmlReadMode.InferSchema);
                     return xmlDS;
                 }
                 catch (Exception E)
@@ -928,7 +927,7 @@ namespace ActiveXClient
                     //从stream装载到XmlTextReader
                     reader = new XmlTextReader(stream);
                     reader.DtdProcessing = DtdProcessing.Prohibit;
-                    xmlDS.ReadXml(reader);
+                    xmlDS.ReadXml(reader, XmlReadMode.InferSchema);
                     return xmlDS;
                 }
                 catch (Exception ex)

@@ -16,6 +16,7 @@ namespace ActiveXClient.Tests
             Assert.Equal("阳光花园业主委员会", Text(form, "txt_xg_gmfmc"));
             DataGridView grid = Find<DataGridView>(form, "Grid");
             Assert.Equal(new object[] { "物业服务费", "停车服务费" }, Ui(() => grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => row.Cells[1].Value).ToArray()));
+            Assert.Equal(new object[] { "2", "150.00", "300.00" }, Ui(() => new[] { grid.Rows[1].Cells[4].Value, grid.Rows[1].Cells[5].Value, grid.Rows[1].Cells[6].Value }));
             Assert.Equal("增值税普通发票", Text(form, "combo_type"));
             Assert.Equal("500", Text(form, "combo_time"));
         }
