@@ -56,7 +56,7 @@ namespace ActiveXClient
             }
         }
 
-        private void Home_FormClosing(object sender, FormClosingEventArgs e)
+        private void ActiveXServer_FormClosing(object sender, FormClosingEventArgs e)
         {
             System.Environment.Exit(System.Environment.ExitCode);
             Dispose();
@@ -161,7 +161,6 @@ namespace ActiveXClient
                     {
                         xmlReader.Close();
                         stringReader.Close();
-                        stringReader.Close();
                     }
                 }
             }
@@ -176,7 +175,7 @@ namespace ActiveXClient
         /// </summary>
         /// <param name="xmlStr"></param>
         /// <returns></returns>
-        public DataTable XmlToDatatTable(string xmlStr)
+        public DataTable XmlToDataTable(string xmlStr)
         {
             return this.XmlToDataSet(xmlStr).Tables[0];
         }
@@ -189,10 +188,10 @@ namespace ActiveXClient
         public void SocketEvent(object sender)
         {
             WebSocket WSK = (WebSocket)sender;
-            string messageType = WSK.MessageType.ToString();
-            string MessageStr = WSK.Message.ToString();
+            string messageType = WSK.MessageType;
+            string MessageStr = WSK.Message;
 
-            this.Log("触发Socket事件：消息类型：" + messageType + "，消息内容：" + WSK.Message.ToString());
+            this.Log("触发Socket事件：消息类型：" + messageType + "，消息内容：" + WSK.Message);
 
 
             if (messageType == "0001" && !string.IsNullOrEmpty(MessageStr))
@@ -203,88 +202,60 @@ namespace ActiveXClient
                     DataRow dr = ds.Tables[0].Rows[0];
                     string Type = dr["Type"].ToString();
                     //1000--报表
-                    string typeValue3 = Type;
-                    string text3;
-                    if ((text3 = typeValue3) != null)
+                    if (Type == "1000")
                     {
-
-                        if (text3 == "1000")
-                        {
-                            var grid = new GridReport();
-                            grid.DR = dr;
-                            grid.Show();
-                            return;
-                        }
+                        var grid = new GridReport();
+                        grid.DR = dr;
+                        grid.Show();
+                        return;
                     }
 
                     //1001--套打控件
-                    string typeValue2 = Type;
-                    string text2;
-                    if ((text2 = typeValue2) != null)
+                    if (Type == "1001")
                     {
+                        var ETCell = new EtCell();
+                        ETCell.DR = dr;
 
-                        if (text2 == "1001")
-                        {
-                            var ETCell = new EtCell();
-                            ETCell.DR = dr;
+                        ETCell.Show();
 
-                            ETCell.Show();
-
-                            return;
-                        }
+                        return;
                     }
 
                     //1002--金格wps
-                    string typeValue = Type;
-                    string text;
-                    if ((text = typeValue) != null)
+                    if (Type == "1002")
                     {
-
-                        if (text == "1002")
-                        {
-                            var word = new WebOffice();
-                            word.DR = dr;
-                            word.Show();
-                            return;
-                        }
+                        var word = new WebOffice();
+                        word.DR = dr;
+                        word.Show();
+                        return;
                     }
 
 
                     //2001--单证打印
-                    string typeValue4 = Type;
-                    string tex4;
-                    if ((tex4 = typeValue4) != null)
+                    if (Type == "2001")
                     {
-                        if (tex4 == "2001")
-                        {
-                            BillingPrint BillPrint = new BillingPrint();
-                            BillPrint.TopMost = true;
-                            BillPrint.DR = dr;
-                            BillPrint.webSocket = WSK;
-                            BillPrint.Show();
-                            return;
-                        }
+                        BillingPrint BillPrint = new BillingPrint();
+                        BillPrint.TopMost = true;
+                        BillPrint.DR = dr;
+                        BillPrint.webSocket = WSK;
+                        BillPrint.Show();
+                        return;
                     }
 
                     //3001--单证签名
-                    string typeValue5 = Type;
-                    string tex5;
-                    if ((tex5 = typeValue5) != null)
+                    if (Type == "3001")
                     {
-                        if (tex5 == "3001")
-                        {
-                            BillingSign BilleSign = new BillingSign();
-                            BilleSign.DR = dr;
-                            BilleSign.webSocket = WSK;
-                            BilleSign.Show();
-                            return;
-                        }
+                        BillingSign BillSign = new BillingSign();
+                        BillSign.DR = dr;
+                        BillSign.webSocket = WSK;
+                        BillSign.Show();
+                        return;
                     }
                 }
                 catch (Exception ex)
                 {
 
-                    this.Log(ex.Message.ToString());
+                    this.Log(ex.Message);
                 }
             }
         }
