@@ -24,7 +24,7 @@ namespace ActiveXClient
         {
             set { _DataRow = value; }
             get { return _DataRow; }
-       }//1333行记录
+       }
         public Bitmap GetImg(string code, int size)
         {
             
@@ -43,7 +43,7 @@ namespace ActiveXClient
                     img = qrcodeEncoder.Encode(code, Encoding.UTF8);
                     break;
                 }
-                catch (System.IndexOutOfRangeException ie)
+                catch (System.IndexOutOfRangeException)
                 {
                     if (qrcodeEncoder.QRCodeVersion >= 40)
                     {
@@ -68,10 +68,9 @@ namespace ActiveXClient
                     if (xml.IndexOf("<CommID>") > 0)
                     {
                         string logData = "";
-                        string CommID = "";
-                        CommID = xml.Substring(xml.IndexOf("<CommID>") + 8, xml.IndexOf("</CommID>") - (xml.IndexOf("<CommID>") + 8));
-                        string heas = CommID.Substring(0, 4);
-                        if (heas == "2041")
+                        string CommID = xml.Substring(xml.IndexOf("<CommID>") + 8, xml.IndexOf("</CommID>") - (xml.IndexOf("<CommID>") + 8));
+                        string head = CommID.Substring(0, 4);
+                        if (head == "2041")
                         {
                             string IncidentID = xml.Substring(xml.IndexOf("<IncidentID>") + 12, xml.IndexOf("</IncidentID>") - (xml.IndexOf("<IncidentID>") + 12));
                             string apiUrl = GetSettings("ServiceURL");
@@ -79,19 +78,17 @@ namespace ActiveXClient
                             apiUrl = string.Format("{0}?Class=Print_HD&Command=PrintHD&Attribute={1}&Mac={2}", apiUrl, attr, getMd5Hash(attr + DateTime.Now.ToString("yyyyMMdd") + "PRINT_HD_MAC_KEY"));
 
                             HttpClient http = new HttpClient();
-                            var UrlReslt = http.GetAsync(apiUrl).Result;
-                            logData = UrlReslt.Content.ReadAsStringAsync().Result;
+                            var UrlResult = http.GetAsync(apiUrl).Result;
+                            logData = UrlResult.Content.ReadAsStringAsync().Result;
                             JObject jsObj = JObject.Parse(logData);
                             string data = jsObj["data"].ToString();
                             string isSuccessful = jsObj["Result"].ToString();
                             if (isSuccessful == "true")
                             {
                                 int x = xml.IndexOf("<CELLDATA>");
-                                int yy = xml.IndexOf("</CELLDATA>");
                                 string XmlStart = xml.Substring(0, x + 10);
-                                DataTable DataTable = new DataTable();
-                                DataTable = JSONHelper.JsonToDataTable(data);
-                                DataRow dr = DataTable.Rows[0];
+                                DataTable dataTable = JSONHelper.JsonToDataTable(data);
+                                DataRow dr = dataTable.Rows[0];
                                 string CommName = dr["CommName"].ToString();//项目名称
                                 string IncidentNum = dr["IncidentNum"].ToString();//报事单编号
                                 string CustName = dr["CustName"].ToString();//报事人
@@ -147,7 +144,6 @@ namespace ActiveXClient
                     axEtCell1.ImportXML(xml);//xml文件填充模板中
                     string serverdata = xml;
                     int Row = 1;
-                    int re = 15;
                     //如果加载报表正确，加载二维码
                     //1329电子发票 开始
                     if (serverdata.IndexOf("<EInvoice1329SK>") > 0 && DR["EtCellFileName"].ToString().IndexOf("DZFP") > 0)
@@ -158,22 +154,21 @@ namespace ActiveXClient
                         string url2 =GetSettings("EURL");
                         url2 = url2 + "?JsonData=" + ecode;
                         Bitmap image2 = GetImg(url2, 100);
-                        Random r2 = new Random();
-                        string path2 = Application.StartupPath + "\\QR\\1329\\" + DateTime.Now.ToString("yyyyMMdd").ToString();//初始存放路径
+                        string path2 = Application.StartupPath + "\\QR\\1329\\" + DateTime.Now.ToString("yyyyMMdd");//初始存放路径
                         string name2 = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path2))
                         {
                             Directory.CreateDirectory(path2);
                         }
 
-                        string xmlpath2 = path2 + "\\" + name2.Trim() + ".jpg";
-                        image2.Save(xmlpath2, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        string imgPath2 = path2 + "\\" + name2 + ".jpg";
+                        image2.Save(imgPath2, System.Drawing.Imaging.ImageFormat.Jpeg);
                         image2.Dispose();
-                        if (Row == 1) axEtCell1.InsertCellImage(13, 11, xmlpath2, 402);
+                        if (Row == 1) axEtCell1.InsertCellImage(13, 11, imgPath2, 402);
                         if (Row != 1)
                         {
                             short R = Convert.ToInt16(Row * 16 - 1);
-                            axEtCell1.InsertCellImage(R, 11, xmlpath2, 402);
+                            axEtCell1.InsertCellImage(R, 11, imgPath2, 402);
                         }
 
                     }
@@ -188,22 +183,21 @@ namespace ActiveXClient
                         string url2 =GetSettings("EURL");
                         url2 = url2 + "?JsonData=" + ecode;
                         Bitmap image2 = GetImg(url2, 100);
-                        Random r2 = new Random();
-                        string path2 = Application.StartupPath + "\\QR\\1329\\" + DateTime.Now.ToString("yyyyMMdd").ToString();//初始存放路径
+                        string path2 = Application.StartupPath + "\\QR\\1329\\" + DateTime.Now.ToString("yyyyMMdd");//初始存放路径
                         string name2 = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path2))
                         {
                             Directory.CreateDirectory(path2);
                         }
 
-                        string xmlpath2 = path2 + "\\" + name2.Trim() + ".jpg";
-                        image2.Save(xmlpath2, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        string imgPath2 = path2 + "\\" + name2 + ".jpg";
+                        image2.Save(imgPath2, System.Drawing.Imaging.ImageFormat.Jpeg);
                         image2.Dispose();
-                        if (Row == 1) axEtCell1.InsertCellImage(6, 15, xmlpath2, 402);
+                        if (Row == 1) axEtCell1.InsertCellImage(6, 15, imgPath2, 402);
                         if (Row != 1)
                         {
                             short R = Convert.ToInt16(Row * 16 - 1);
-                            axEtCell1.InsertCellImage(R, 11, xmlpath2, 402);
+                            axEtCell1.InsertCellImage(R, 11, imgPath2, 402);
                         }
 
                     }
@@ -217,7 +211,6 @@ namespace ActiveXClient
                         string[] code = ecode.Split(':');
                         string url2 = "http://wx.vendor.example/qrcode/qrcode.aspx?custid=" + code[0] + "&roomid=" + code[1] + "&commid=" + code[2] + "&begindate=" + code[3] + "&enddate=" + code[4] + "&costid=" + code[5];
                         Bitmap image2 = GetImg(url2, 100);
-                        Random r2 = new Random();
                         string path2 = Application.StartupPath + "\\ER\\1983";//初始存放路径
                         string name2 = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path2))
@@ -225,14 +218,14 @@ namespace ActiveXClient
                             Directory.CreateDirectory(path2);
                         }
 
-                        string xmlpath2 = path2 + "\\" + name2.Trim() + ".jpg";
-                        image2.Save(xmlpath2, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        string imgPath2 = path2 + "\\" + name2 + ".jpg";
+                        image2.Save(imgPath2, System.Drawing.Imaging.ImageFormat.Jpeg);
                         image2.Dispose();
-                        if (Row == 1) axEtCell1.InsertCellImage(15, 8, xmlpath2, 402);
+                        if (Row == 1) axEtCell1.InsertCellImage(15, 8, imgPath2, 402);
                         if (Row != 1)
                         {
                             short R = Convert.ToInt16(Row * 16 - 1);
-                            axEtCell1.InsertCellImage(R, 8, xmlpath2, 402);
+                            axEtCell1.InsertCellImage(R, 8, imgPath2, 402);
                         }
                         Row = Row + 1;
 
@@ -256,11 +249,11 @@ namespace ActiveXClient
                                     Directory.CreateDirectory(path);
                                 }
 
-                                string xmlpath = path + "\\" + name.Trim() + ".jpg";
+                                string imgPath = path + "\\" + name + ".jpg";
                                 WebClient client = new WebClient();
-                                client.DownloadFile(url, xmlpath);
+                                client.DownloadFile(url, imgPath);
                                 short R = Convert.ToInt16(Row * 24 + 2);
-                                axEtCell1.InsertCellImage(R, 3, xmlpath, 402);
+                                axEtCell1.InsertCellImage(R, 3, imgPath, 402);
                                 Row = Row + 1;
 
                             }
@@ -273,19 +266,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<n1824>") + 7), serverdata.IndexOf("</n1824>") - serverdata.IndexOf("<n1824>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</n1824>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\1824";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + "\\" + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(3 + Row * 20);
-                        axEtCell1.InsertCellImage(R, 8, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 8, imgPath, 402);
                         Row = Row + 1;
                     }
 
@@ -297,20 +289,19 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<n1301>") + 7), serverdata.IndexOf("</n1301>") - serverdata.IndexOf("<n1301>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</n1301>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\1301";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + "\\" + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
 
                         short R = Convert.ToInt16(3 + Row * 18);
-                        axEtCell1.InsertCellImage(R, 11, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 11, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -320,20 +311,19 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<t1824>") + 7), serverdata.IndexOf("</t1824>") - serverdata.IndexOf("<t1824>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</t1824>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\1824";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + "\\" + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
 
                         short R = Convert.ToInt16(2 + Row * 22);
-                        axEtCell1.InsertCellImage(R, 9, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 9, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -344,20 +334,19 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<h1824>") + 7), serverdata.IndexOf("</h1824>") - serverdata.IndexOf("<h1824>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</h1824>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\1824";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + "\\" + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
 
                         short R = Convert.ToInt16(3 + Row * 17);
-                        axEtCell1.InsertCellImage(R, 11, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 11, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -372,9 +361,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "logo".Trim() + ".bmp";
+                        string imgPath = path + "logo.bmp";
                         short R = Convert.ToInt16(15 + Row * 15 + Row);
-                        axEtCell1.InsertCellImage(R, 8, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 8, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -389,9 +378,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "logo".Trim() + ".bmp";
+                        string imgPath = path + "logo.bmp";
                         short R = Convert.ToInt16(15 + Row * 15 + Row);
-                        axEtCell1.InsertCellImage(R, 7, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 7, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -404,9 +393,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "logo".Trim() + ".bmp";
+                        string imgPath = path + "logo.bmp";
                         short R = Convert.ToInt16(16 + Row * 16 + Row);
-                        axEtCell1.InsertCellImage(R, 4, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 4, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -420,9 +409,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "logo".Trim() + ".bmp";
+                        string imgPath = path + "logo.bmp";
                         short R = Convert.ToInt16(3 + Row * 16);
-                        axEtCell1.InsertCellImage(R, 2, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 2, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -514,9 +503,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "logo".Trim() + ".bmp";
+                        string imgPath = path + "logo.bmp";
                         short R = Convert.ToInt16(1 + Row * 32);
-                        axEtCell1.InsertCellImage(R, 2, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 2, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -530,9 +519,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "logo".Trim() + ".bmp";
+                        string imgPath = path + "logo.bmp";
                         short R = Convert.ToInt16(2 + Row * 22);
-                        axEtCell1.InsertCellImage(R, 2, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 2, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -546,9 +535,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "logo".Trim() + ".bmp";
+                        string imgPath = path + "logo.bmp";
                         short R = Convert.ToInt16(2 + Row * 24);
-                        axEtCell1.InsertCellImage(R, 2, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 2, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -588,9 +577,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "JH_Logo.jpg";
+                        string imgPath = path + "JH_Logo.jpg";
                         short R = Convert.ToInt16(2 + Row * 39);
-                        axEtCell1.InsertCellImage(R, 2, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 2, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -623,7 +612,7 @@ namespace ActiveXClient
                             Image img = Image.FromStream(stream);
                             img.Save(myImgPath);
                             stream.Close();
-                            short R = Convert.ToInt16(26);
+                            short R = 26;
                             axEtCell1.InsertCellImage(R, 8, myImgPath, 402);
                         }
                         Row++;
@@ -672,9 +661,9 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "logo".Trim() + ".bmp";
+                        string imgPath = path + "logo.bmp";
                         short R = Convert.ToInt16(19 + Row * 19 + Row);
-                        axEtCell1.InsertCellImage(R, 7, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 7, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -684,19 +673,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<ncode>") + 7), serverdata.IndexOf("</ncode>") - serverdata.IndexOf("<ncode>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</ncode>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\code";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + "\\" + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(2 + Row * 15);
-                        axEtCell1.InsertCellImage(R, 14, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 14, imgPath, 402);
                         Row = Row + 1;
                     }
 
@@ -707,19 +695,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<tcode>") + 7), serverdata.IndexOf("</tcode>") - serverdata.IndexOf("<tcode>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</tcode>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\code";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + "\\" + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + "\\" + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(2 + Row * 22);
-                        axEtCell1.InsertCellImage(R, 9, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 9, imgPath, 402);
                         Row = Row + 1;
                     }
 
@@ -734,8 +721,8 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string logo = path + "logo".Trim() + ".bmp";
-                        string sloganurl = path + "slogan".Trim() + ".bmp";
+                        string logo = path + "logo.bmp";
+                        string sloganurl = path + "slogan.bmp";
                         short R = Convert.ToInt16(2 + Row * 18);
                         axEtCell1.InsertCellImage(R, 2, logo, 402);
                         short R2 = Convert.ToInt16(2 + Row * 18);
@@ -754,7 +741,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string logo = path + "logo".Trim() + ".bmp";
+                        string logo = path + "logo.bmp";
                         short R = Convert.ToInt16(2 + Row * 29);
                         axEtCell1.InsertCellImage(R, 2, logo, 402);
                         Row = Row + 1;
@@ -773,7 +760,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string logo = path + "logo6008".Trim() + ".bmp";
+                        string logo = path + "logo6008.bmp";
                         short R = Convert.ToInt16(2 + Row * 17);
                         axEtCell1.InsertCellImage(R, 9, logo, 402);
                         Row = Row + 1;
@@ -790,7 +777,7 @@ namespace ActiveXClient
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string logo = path + "logo".Trim() + ".bmp";
+                        string logo = path + "logo.bmp";
                         short R = Convert.ToInt16(1 + Row * 52);
                         axEtCell1.InsertCellImage(R, 2, logo, 402);
                         Row = Row + 1;
@@ -830,17 +817,17 @@ namespace ActiveXClient
                                     short R ;
                                     if (j == 0)
                                     {
-                                        R = Convert.ToInt16(19+0*19);
+                                        R = 19;
                                         axEtCell1.InsertCellImage(R, 2, myImgPath, 402);
                                     }
                                     else if(j==1)
                                     {
-                                        R = Convert.ToInt16(19 + 0 * 19);
+                                        R = 19;
                                         axEtCell1.InsertCellImage(R, 5, myImgPath, 402);
                                     }
                                     else
                                     {
-                                        R = Convert.ToInt16(19 + 0 * 19);
+                                        R = 19;
                                         axEtCell1.InsertCellImage(R, 7, myImgPath, 402);
                                     }
 
@@ -885,17 +872,17 @@ namespace ActiveXClient
                                     short R;
                                     if (j == 0)
                                     {
-                                        R = Convert.ToInt16(26 + 0 * 26);
+                                        R = 26;
                                         axEtCell1.InsertCellImage(R, 2, myImgPath, 402);
                                     }
                                     else if (j == 1)
                                     {
-                                        R = Convert.ToInt16(26 + 0 * 26);
+                                        R = 26;
                                         axEtCell1.InsertCellImage(R, 5, myImgPath, 402);
                                     }
                                     else if(j==2)
                                     {
-                                        R = Convert.ToInt16(26 + 0 * 26);
+                                        R = 26;
                                         axEtCell1.InsertCellImage(R, 7, myImgPath, 402);
                                     }
 
@@ -914,19 +901,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<fenlerex>") + 10), serverdata.IndexOf("</fenlerex>") - serverdata.IndexOf("<fenlerex>") - 10);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</fenlerex>") + 6);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\code\\6009\\";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(2 + Row * 16);
-                        axEtCell1.InsertCellImage(R, 7, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 7, imgPath, 402);
                         Row = Row + 1;
                     }
                     //关于项目
@@ -937,19 +923,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<ztcode>") + 8), serverdata.IndexOf("</ztcode>") - serverdata.IndexOf("<ztcode>") - 8);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</ztcode>") + 8);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\6008\\";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(3 + Row * 15);
-                        axEtCell1.InsertCellImage(R, 7, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 7, imgPath, 402);
                         Row = Row + 1;
                     }
                     //关于项目
@@ -961,19 +946,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<ztcode2>") + 9), serverdata.IndexOf("</ztcode2>") - serverdata.IndexOf("<ztcode2>") - 9);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</ztcode2>") + 9);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\6008\\";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(2 + Row * 20);
-                        axEtCell1.InsertCellImage(R, 9, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 9, imgPath, 402);
                         Row = Row + 1;
                     }
                     //关于项目
@@ -985,19 +969,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<n1845>") + 7), serverdata.IndexOf("</n1845>") - serverdata.IndexOf("<n1845>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</n1845>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\1845\\";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(2 + Row * 15);
-                        axEtCell1.InsertCellImage(R, 14, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 14, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -1007,19 +990,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<n1000>") + 7), serverdata.IndexOf("</n1000>") - serverdata.IndexOf("<n1000>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</n1000>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\1000\\";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(2 + Row * 20);
-                        axEtCell1.InsertCellImage(R, 8, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 8, imgPath, 402);
                         Row = Row + 1;
                     }
                     Row = 0;
@@ -1046,19 +1028,18 @@ namespace ActiveXClient
                         string ecode = serverdata.Substring((serverdata.IndexOf("<n1286>") + 7), serverdata.IndexOf("</n1286>") - serverdata.IndexOf("<n1286>") - 7);
                         serverdata = serverdata.Substring(serverdata.IndexOf("</n1286>") + 7);
                         Bitmap image = GetImg(ecode, 100);
-                        Random r = new Random();
                         string path = Application.StartupPath + "\\ER\\1286\\";
                         string name = Guid.NewGuid().ToString();
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
-                        string xmlpath = path + name.Trim() + ".bmp";
-                        image.Save(xmlpath,
+                        string imgPath = path + name + ".bmp";
+                        image.Save(imgPath,
                         System.Drawing.Imaging.ImageFormat.Bmp);
                         image.Dispose();
                         short R = Convert.ToInt16(2 + Row * 14);
-                        axEtCell1.InsertCellImage(R, 7, xmlpath, 402);
+                        axEtCell1.InsertCellImage(R, 7, imgPath, 402);
                         Row = Row + 1;
                     }
 
@@ -1082,9 +1063,9 @@ namespace ActiveXClient
             }
 
         }
-        private static void DownLoadImg(string passs, string path, string ImsFileName)
+        private static void DownLoadImg(string path, string url, string imgFileName)
         {
-            WebRequest req = WebRequest.Create(path);
+            WebRequest req = WebRequest.Create(url);
             HttpWebResponse res;
             try
             {
@@ -1097,7 +1078,7 @@ namespace ActiveXClient
             if (res != null && res.StatusCode.ToString() == "OK")
             {
                 Image photo = Image.FromStream(res.GetResponseStream());
-                photo.Save(passs + ImsFileName);
+                photo.Save(path + imgFileName);
                 photo.Dispose();
                 res.Close();
             }
@@ -1184,8 +1165,7 @@ namespace ActiveXClient
         {
             System.Configuration.AppSettingsReader reader =
             new System.Configuration.AppSettingsReader();
-            string value = "";
-            return System.Convert.ToString(reader.GetValue(Key, value.GetType()));
+            return System.Convert.ToString(reader.GetValue(Key, typeof(string)));
         }
     }
 }
