@@ -91,7 +91,7 @@ namespace ActiveXClient
         /// </summary>
         public DataRow DR { get => _DataRow; set => _DataRow = value; }
         /// <summary>
-        /// 请求Scoket
+        /// 请求Socket
         /// </summary>
         public WebSocket webSocket { get; set; }
         /// <summary>
@@ -146,7 +146,7 @@ namespace ActiveXClient
 		private System.Windows.Forms.TextBox text_fpdm;
 		private System.Windows.Forms.Label label39;
 		private System.Windows.Forms.Label label40;
-		private System.Windows.Forms.Button btnGIveUP;
+		private System.Windows.Forms.Button btnGiveUp;
         private Label cdfs;
         private Label cdgz;
         private ComboBox cbxcdfs;
@@ -180,11 +180,10 @@ namespace ActiveXClient
             // AppSettingsReader.GetValue throws InvalidOperationException when the key is absent
             // from appSettings.
             AppSettingsReader asr = new AppSettingsReader();
-            string s = "";
-            return System.Convert.ToString(asr.GetValue(Key, s.GetType()));
+            return System.Convert.ToString(asr.GetValue(Key, typeof(string)));
         }
         /// <summary>
-        /// 页面Loda
+        /// 页面Load
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -294,7 +293,7 @@ namespace ActiveXClient
                 // combo_time is a DropDownList holding 300 to 1000 in steps of 100. SleepTimeout
                 // should match one of those strings, because every action parses this Text with
                 // Int32.Parse.
-                combo_time.Text = STR.ToString();
+                combo_time.Text = STR;
                 // TransferRule and TransferType index two-item lists, so only 0 or 1 are valid. A
                 // larger value throws, and the catch skips the rest of the combo setup.
                 int rule = Convert.ToInt32(this.GetSettings("TransferRule"));
@@ -303,7 +302,6 @@ namespace ActiveXClient
                 cbxcdfs.SelectedIndex = transferMode;
                 combo_style.SelectedIndex = 0;
                 combo_type.SelectedIndex = combo_index;
-                cbxcdfs.SelectedIndex = transferMode;
                 // This runs after combo_type is set, so it overrides what
                 // combo_type_SelectedIndexChanged chose. For InfoKind 1, 2 or 3 both give popindex
                 // index 0, 1 or 2, so the pair agrees. Example: InfoKind "3" selects 增值税电子发票 and
@@ -340,7 +338,7 @@ namespace ActiveXClient
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void button_run_1_Click_1(object sender, System.EventArgs e)
+        private void button_run_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -747,7 +745,7 @@ namespace ActiveXClient
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void btnGIveUP_Click(object sender, EventArgs e)
+        private void btnGiveUp_Click(object sender, EventArgs e)
 		{
 			try
 			{
@@ -879,24 +877,23 @@ namespace ActiveXClient
                     {
                         reader.Close();
                         stream.Close();
-                        stream.Close();
                     }
                 }
             }
             return null;
         }
         /// <summary>
-        /// XmlToDatatTable
+        /// XmlToDataTable
         /// </summary>
         /// <param name="xmlStr"></param>
         /// <returns></returns>
-        public DataTable XmlToDatatTable(string xmlStr)
+        public DataTable XmlToDataTable(string xmlStr)
         {
             // An empty string makes XmlToDataSet return null, so this throws
             // NullReferenceException. XML that yields no table makes Tables[0] throw.
             return this.XmlToDataSet(xmlStr).Tables[0];
         }
-        // <summary>
+        /// <summary>
         /// 把xml文件转换成DataSet
         /// </summary>
         /// <param name="xmlFilePath">xml文件路径</param>
@@ -1037,7 +1034,7 @@ namespace ActiveXClient
             this.label32 = new System.Windows.Forms.Label();
             this.label31 = new System.Windows.Forms.Label();
             this.groupBox4 = new System.Windows.Forms.GroupBox();
-            this.btnGIveUP = new System.Windows.Forms.Button();
+            this.btnGiveUp = new System.Windows.Forms.Button();
             this.button_find = new System.Windows.Forms.Button();
             this.button_checkrun = new System.Windows.Forms.Button();
             this.button_red = new System.Windows.Forms.Button();
@@ -1559,7 +1556,7 @@ namespace ActiveXClient
             // 
             // groupBox4
             // 
-            this.groupBox4.Controls.Add(this.btnGIveUP);
+            this.groupBox4.Controls.Add(this.btnGiveUp);
             this.groupBox4.Controls.Add(this.button_find);
             this.groupBox4.Controls.Add(this.button_checkrun);
             this.groupBox4.Controls.Add(this.button_red);
@@ -1574,16 +1571,16 @@ namespace ActiveXClient
             this.groupBox4.TabStop = false;
             this.groupBox4.Text = "操作";
             // 
-            // btnGIveUP
+            // btnGiveUp
             // 
-            this.btnGIveUP.Location = new System.Drawing.Point(384, 46);
-            this.btnGIveUP.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
-            this.btnGIveUP.Name = "btnGIveUP";
-            this.btnGIveUP.Size = new System.Drawing.Size(100, 29);
-            this.btnGIveUP.TabIndex = 6;
-            this.btnGIveUP.Text = "作废";
-            this.btnGIveUP.UseVisualStyleBackColor = true;
-            this.btnGIveUP.Click += new System.EventHandler(this.btnGIveUP_Click);
+            this.btnGiveUp.Location = new System.Drawing.Point(384, 46);
+            this.btnGiveUp.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
+            this.btnGiveUp.Name = "btnGiveUp";
+            this.btnGiveUp.Size = new System.Drawing.Size(100, 29);
+            this.btnGiveUp.TabIndex = 6;
+            this.btnGiveUp.Text = "作废";
+            this.btnGiveUp.UseVisualStyleBackColor = true;
+            this.btnGiveUp.Click += new System.EventHandler(this.btnGiveUp_Click);
             // 
             // button_find
             // 
@@ -1639,7 +1636,7 @@ namespace ActiveXClient
             this.button_run.TabIndex = 1;
             this.button_run.Text = "开票";
             this.button_run.UseVisualStyleBackColor = true;
-            this.button_run.Click += new System.EventHandler(this.button_run_1_Click_1);
+            this.button_run.Click += new System.EventHandler(this.button_run_Click);
             // 
             // groupbox6
             // 

@@ -26,7 +26,7 @@ namespace ActiveXClient
         /// </summary>
         public DataRow DR { get => _DataRow; set => _DataRow = value; }
         /// <summary>
-        /// 请求Scoket
+        /// 请求Socket
         /// </summary>
         public WebSocket webSocket { get; set; }
 

@@ -52,7 +52,7 @@ namespace ActiveXClient.Tests
             Assert.Equal("增值税电子发票", Text(form, "combo_type"));
             Click(form, "button_red");
             Assert.Equal("{\"Result\":\"true\",\"Message\":\"'成功'\"}", page.Receive());
-            Click(form, "btnGIveUP");
+            Click(form, "btnGiveUp");
             Assert.Equal("{\"Result\":\"true\",\"Message\":\"成功\"}", page.Receive());
         }
 
